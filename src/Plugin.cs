@@ -81,7 +81,7 @@ using Act.UI.Core;
 using System.Collections.Specialized;
 
 public class frmMain : System.Windows.Forms.Form {
-    private bool m_bebug = false;
+    private bool m_debug = false;
 
     System.Collections.Specialized.ListDictionary EventResults = new System.Collections.Specialized.ListDictionary();
     private Act.UI.ActApplication ACTAPP;
@@ -147,14 +147,14 @@ public class frmMain : System.Windows.Forms.Form {
         ((Form)ACTAPP).Activate();
 
         string formtext = this.Text;
-        if (m_bebug == true)
+        if (m_debug == true)
             MessageBox.Show(formtext);
         
         // Remove "Phone AddIn for Act!" and Space from form text. 
         string formtext2 = formtext.Remove(0, 24); 
 
         string contactguidstring = formtext2.ToLower();
-        if (m_bebug == true)
+        if (m_debug == true)
             MessageBox.Show(contactguidstring);
 
         Guid cguid = new Guid(contactguidstring);
@@ -163,18 +163,18 @@ public class frmMain : System.Windows.Forms.Form {
         ContactID.SetValue(cguid, 0);
 
         ContactList conlist = ACTAPP.ActFramework.Contacts.GetContacts((Act.Shared.Collections.SortCriteria[])null);
-        if (m_bebug == true)
+        if (m_debug == true)
             MessageBox.Show("GetContacts() OK");
 
         conlist = ACTAPP.ActFramework.Contacts.GetContactsByID((Act.Shared.Collections.SortCriteria[])null, ContactID);
-        if (m_bebug == true)
+        if (m_debug == true)
             MessageBox.Show("GetContactsByID() OK");
 
         // No match for the ID shows nothing and raises no error.
         if (conlist.Count > 0)
         {
             Contact targetContact = conlist[0];
-            if (m_bebug == true)
+            if (m_debug == true)
                 MessageBox.Show("Display the contact...");
 
             ACTAPP.UIContactManager.ShowContact(targetContact);
