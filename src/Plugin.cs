@@ -45,10 +45,9 @@ public class Plugin : Act.UI.IPlugin {
 
     private void mnuSampleFramework_Clicked(string Text){
         // Every view load creates a new window, and m_mainForm refers only to the latest. Making
-        // it an owned form ties it to the main Act! window, and the cast requires ActApplication
-        // to be a Form.
+        // it an owned form ties it to the main Act! window.
         m_mainForm = new Application.Forms.frmMain(ACTAPP);
-        ((Form)ACTAPP).AddOwnedForm(m_mainForm);
+        ACTAPP.AddOwnedForm(m_mainForm);
         m_mainForm.Show();
     }
 
@@ -144,7 +143,7 @@ public class frmMain : System.Windows.Forms.Form {
     /// The contact ID comes from this window's title, which another program sets before clicking.
     /// </summary>
     private void btnShowContact_Click(object sender, System.EventArgs e) {
-        ((Form)ACTAPP).Activate();
+        ACTAPP.Activate();
 
         string formtext = this.Text;
         if (m_debug == true)
