@@ -150,16 +150,14 @@ public class frmMain : System.Windows.Forms.Form {
             MessageBox.Show(formtext);
         
         // Remove "Phone AddIn for Act!" and Space from form text. 
-        string formtext2 = formtext.Remove(0, 24); 
-
-        string contactguidstring = formtext2.ToLower();
+        string contactguidstring = formtext.Remove(0, 24).ToLower();
         if (m_debug == true)
             MessageBox.Show(contactguidstring);
 
         Guid cguid = new Guid(contactguidstring);
 
         Guid[] ContactID = new Guid[1];
-        ContactID.SetValue(cguid, 0);
+        ContactID[0] = cguid;
 
         ContactList conlist = ACTAPP.ActFramework.Contacts.GetContacts((Act.Shared.Collections.SortCriteria[])null);
         if (m_debug == true)
